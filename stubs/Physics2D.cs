@@ -1,0 +1,96 @@
+// A plain stand-in for the Unity engine's 2D physics, not the engine: bodies moved by their velocity,
+// gravity for Dynamic bodies, box colliders, solid boxes that stop Dynamic bodies, trigger messages.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity;
+        public float gravityScale = 1;
+        public RigidbodyType2D bodyType;
+        public float velocityX { get => velocity.x; set => velocity.x = value; }
+        public float velocityY { get => velocity.y; set => velocity.y = value; }
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+        public Vector2 offset;
+        public Vector2 size = new Vector2(1, 1);
+        [System.NonSerialized] internal int id = ++count;
+        static int count;
+
+        internal Rigidbody2D body
+        {
+            get
+            {
+                for (var t = transform; t != null; t = t.parent)
+                    if (t.GetComponent<Rigidbody2D>() is Rigidbody2D r) return r;
+                return null;
+            }
+        }
+
+        internal Vector2 center => (Vector2)transform.position + offset;
+    }
+
+    public class BoxCollider2D : Collider2D { }
+
+    public static class Physics2D
+    {
+        internal static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
+
+        static bool Dynamic(Rigidbody2D r) => r != null && r.bodyType == RigidbodyType2D.Dynamic;
+
+        internal static void Step()
+        {
+            float dt = Time.deltaTime;
+            var live = Host.Live().ToList();
+            foreach (var r in live.OfType<Rigidbody2D>().Where(r => r.bodyType != RigidbodyType2D.Static))
+            {
+                if (Dynamic(r)) r.velocity.y -= 9.81f * r.gravityScale * dt;
+                r.transform.position += (Vector3)(r.velocity * dt);
+            }
+            var boxes = live.OfType<Collider2D>().ToList();
+            foreach (var a in boxes.Where(a => !a.isTrigger && Dynamic(a.body)))
+                foreach (var b in boxes.Where(b => !b.isTrigger && !Dynamic(b.body)))
+                {
+                    Vector2 d = a.center - b.center;
+                    float ox = (a.size.x + b.size.x) / 2 - Mathf.Abs(d.x), oy = (a.size.y + b.size.y) / 2 - Mathf.Abs(d.y);
+                    if (ox <= 0 || oy <= 0) continue;
+                    var r = a.body;
+                    if (ox < oy) { r.transform.position += new Vector3(d.x < 0 ? -ox : ox, 0, 0); r.velocity.x = 0; }
+                    else { r.transform.position += new Vector3(0, d.y < 0 ? -oy : oy, 0); r.velocity.y = 0; }
+                }
+            var now = new HashSet<(Collider2D, Collider2D)>();
+            var entered = new List<(Collider2D, Collider2D)>();
+            for (int i = 0; i < boxes.Count; i++)
+                for (int j = i + 1; j < boxes.Count; j++)
+                {
+                    var (a, b) = boxes[i].id < boxes[j].id ? (boxes[i], boxes[j]) : (boxes[j], boxes[i]);
+                    Vector2 d = a.center - b.center;
+                    if ((a.isTrigger || b.isTrigger) && a.body != b.body
+                        && Mathf.Abs(d.x) < (a.size.x + b.size.x) / 2 && Mathf.Abs(d.y) < (a.size.y + b.size.y) / 2
+                        && now.Add((a, b)) && !contacts.Contains((a, b)))
+                        entered.Add((a, b));
+                }
+            contacts = now;
+            foreach (var (a, b) in entered)
+            {
+                if (!a.enabled || !a.gameObject.activeInHierarchy || !b.enabled || !b.gameObject.activeInHierarchy) { contacts.Remove((a, b)); continue; }
+                Tell(a, b);
+                Tell(b, a);
+            }
+        }
+
+        static void Tell(Collider2D collider, Collider2D other)
+        {
+            Host.Send(collider.gameObject, "OnTriggerEnter2D", other);
+            var r = collider.body;
+            if (r != null && r.gameObject != collider.gameObject) Host.Send(r.gameObject, "OnTriggerEnter2D", other);
+        }
+    }
+}

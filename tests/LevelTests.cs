@@ -114,4 +114,147 @@ public class LevelTests
         Run("wait 200");
         Assert.Equal("FPS: 60", Host.labels.Single());
     }
+
+    // Issue 3: bodies, solid boxes and trigger messages.
+
+    [Fact]
+    public void RunSetsTheVelocityAndTheFacing()
+    {
+        Run("D 10");
+        Assert.Equal((8f, 1f), (level.Body.velocity.x, level.Slime.transform.localScale.x));
+        Assert.True(Pos.x > 1);
+        Run("A 2");
+        Assert.Equal((-8f, -1f), (level.Body.velocity.x, level.Slime.transform.localScale.x));
+        Run("wait 1");
+        Assert.Equal((0f, -1f), (level.Body.velocity.x, level.Slime.transform.localScale.x));
+    }
+
+    [Fact]
+    public void JumpsTwiceNotAThirdTimeAndLandsGroundedAgain()
+    {
+        Run("wait 1; Space; wait 5; Space; wait 15");
+        Assert.True(Pos.y > 3);
+        Run("wait 15; Space");
+        Assert.True(level.Body.velocity.y < 0);
+        Run("wait 60");
+        Assert.Equal(0.5f, Pos.y, 2);
+        Run("Space");
+        Assert.True(level.Body.velocity.y > 0);
+    }
+
+    [Fact]
+    public void EnemyTouchCostsTwoBulletThreeAndEachKnocksTheSlimeDown()
+    {
+        var aim = level.AimBox.GetComponent<Collider2D>();
+        Place(level.Slime, 23, 0.5f);
+        Run("wait 1");
+        Assert.Equal((18f, -5f, 0.5f), (level.Health.healthAmount, level.Body.velocity.y, level.Slime.GetComponent<SpriteRenderer>().color.a));
+        Assert.False(aim.enabled);
+        Run("wait 1; Space; wait 10");
+        Assert.Equal(18f, level.Health.healthAmount);
+        Assert.Equal(0.5f, Pos.y, 2);
+        Place(level.Slime, 12, 0.5f);
+        Run("wait 20");
+        Assert.True(aim.enabled);
+        Place(level.Launcher, 11, 0.5f);
+        Run("wait 10");
+        Assert.Equal(15f, level.Health.healthAmount);
+        Assert.Contains("LauncherBullet", gone);
+    }
+
+    [Fact]
+    public void HealthPotionsAreCountedShownAndDrunkUnderTen()
+    {
+        Run("D 30");
+        Place(level.Slime, Level.PlatformX, Level.PlatformTop + 0.5f);
+        Run("wait 2");
+        Assert.Equal(2f, level.Control.healthPotionCounter);
+        Assert.True(level.Icons[0].activeSelf && level.Icons[1].activeSelf);
+        Run("K");
+        Assert.Equal((20f, 2f), (level.Health.healthAmount, level.Control.healthPotionCounter));
+        level.Health.healthAmount = 8;
+        Run("wait 1; K");
+        Assert.Equal((12f, 1f), (level.Health.healthAmount, level.Control.healthPotionCounter));
+        Assert.False(level.Icons[1].activeSelf);
+        Assert.True(level.Icons[0].activeSelf);
+        level.Control.healthPotionCounter = 0;
+        level.Health.healthAmount = 8;
+        Run("wait 1; K");
+        Assert.Equal((8f, 0f), (level.Health.healthAmount, level.Control.healthPotionCounter));
+    }
+
+    [Fact]
+    public void UpPotionAndOrbiterSendTheSlimeUp()
+    {
+        Place(level.Slime, 7.5f, 0.5f);
+        Run("wait 1");
+        Assert.Contains("UpPotion", gone);
+        Assert.True(level.Body.velocity.y > 50);
+        Run("wait 150");
+        var center = new Vector2(85, 2);
+        var before = (Vector2)level.Orbiter.transform.position;
+        Run("wait 10");
+        Assert.Equal(1.5f, Vector2.Distance(before, center), 3);
+        Assert.Equal(1.5f, Vector2.Distance(level.Orbiter.transform.position, center), 3);
+        Assert.NotEqual(before, (Vector2)level.Orbiter.transform.position);
+        Place(level.Slime, 85, 0.5f);
+        for (int i = 0; i < 130 && level.Body.velocity.y < 50; i++) Run("wait 1");
+        Assert.True(level.Body.velocity.y > 50);
+    }
+
+    [Fact]
+    public void PatrolMovesOnlyWithinTwentyAndWaitsAtEachWaypoint()
+    {
+        Run("wait 90");
+        Assert.Equal(24f, level.Patrol.transform.position.x);
+        Place(level.Slime, 12, 0.5f);
+        Run("wait 60");
+        Assert.True(level.Patrol.transform.position.x > 25);
+        Assert.True(level.Patrol.GetComponent<AudioSource>().isPlaying);
+        Run("wait 70");
+        float end = level.Patrol.transform.position.x;
+        Assert.Equal(28f, end, 0);
+        Run("wait 40");
+        Assert.Equal(end, level.Patrol.transform.position.x);
+        Place(level.Slime, 0, 0.5f);
+        Run("wait 120");
+        Assert.Equal(end, level.Patrol.transform.position.x);
+    }
+
+    [Fact]
+    public void LauncherSendsItsBulletRight()
+    {
+        Run("wait 1");
+        Assert.Equal(4f, level.Launcher.GetComponent<Rigidbody2D>().velocity.x);
+        Assert.True(level.Launcher.transform.position.x > -20);
+    }
+
+    [Fact]
+    public void PlatformLetsTheSlimeUpFromBeneathAndDownOnDownArrow()
+    {
+        Place(level.Slime, Level.PlatformX, 0.5f);
+        Run("wait 1; Space; wait 5; Space; wait 60");
+        Assert.Equal(Level.PlatformTop + 0.5f, Pos.y, 2);
+        Run("DownArrow; wait 60");
+        Assert.Equal(0.5f, Pos.y, 2);
+    }
+
+    [Fact]
+    public void KillZoneDestroysWhatEntersIt()
+    {
+        Place(level.Launcher, 0, -40);
+        Run("wait 1");
+        Assert.Contains("LauncherBullet", gone);
+    }
+
+    [Fact]
+    public void GateStopsTimeAndShowsTheWinPanelWithTheTimer()
+    {
+        Run("wait 130");
+        Place(level.Slime, 118, 0.5f);
+        Run("D 10");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(level.Win.activeSelf);
+        Assert.Equal("00:02", level.WinTimer.text);
+    }
 }

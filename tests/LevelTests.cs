@@ -11,12 +11,12 @@ using Xunit;
 public class LevelTests
 {
     readonly Level level = new Level();
-    readonly List<GameObject> made = new List<GameObject>();
+    readonly List<(GameObject made, int frame)> made = new List<(GameObject, int)>();
     readonly List<string> gone = new List<string>();
 
     public LevelTests()
     {
-        Host.spawned = made.Add;
+        Host.spawned = g => made.Add((g, Host.frame));
         Host.destroyed = g => gone.Add(g.name);
     }
 
@@ -256,5 +256,84 @@ public class LevelTests
         Assert.Equal(0f, Time.timeScale);
         Assert.True(level.Win.activeSelf);
         Assert.Equal("00:02", level.WinTimer.text);
+    }
+
+    // Issue 4: animator clips and their events.
+
+    [Fact]
+    public void AttackKillsCountsPopsDropsAndLeavesABodyThatFreezesOnTheFloor()
+    {
+        UnityEngine.Random.InitState(14);
+        Place(level.Slime, 22.5f, 0.5f);
+        Run("J; wait 9");
+        Assert.Contains("PatrolSlime", gone);
+        Assert.Equal("1", level.Kills.text);
+        Assert.True(level.Pop.isPlaying);
+        Assert.Equal(new[] { "KnockedOut(Clone)", "UpPotion(Clone)" }, made.Select(m => m.made.name).OrderBy(n => n));
+        Assert.All(made, m => Assert.Equal(24f, m.made.transform.position.x));
+        Run("J; A 2");
+        Assert.Equal(1f, level.Slime.transform.localScale.x);
+        Run("wait 30");
+        Assert.False(level.Slime.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Slime_Attack"));
+        var body = made.Single(m => m.made.name == "KnockedOut(Clone)").made;
+        Assert.Equal(RigidbodyType2D.Static, body.GetComponent<Rigidbody2D>().bodyType);
+        Assert.Equal(0.25f, body.transform.position.y, 1);
+        UnityEngine.Random.InitState(11);
+        Place(level.Slime, 48.1f, 0.5f);
+        Run("J; wait 9");
+        Assert.Equal("2", level.Kills.text);
+        Assert.Contains("HealthPotion(Clone)", made.Select(m => m.made.name));
+    }
+
+    [Fact]
+    public void AxeControlDestroysAnEnemyOnItsOwn()
+    {
+        level.Axe.GetComponent<AxeSC>().enabled = false;
+        Place(level.Slime, 22.5f, 0.5f);
+        Run("J; wait 9");
+        Assert.Contains("PatrolSlime", gone);
+        Assert.Equal("0", level.Kills.text);
+    }
+
+    [Fact]
+    public void AxeSendsABulletBackAtTheSameSpeed()
+    {
+        Run("A 2; wait 1");
+        Place(level.Launcher, Pos.x - 3, 0.5f);
+        Run("wait 16; J; wait 20");
+        Assert.Equal((-4f, 0f), (level.Launcher.GetComponent<Rigidbody2D>().velocity.x, level.Launcher.GetComponent<Rigidbody2D>().velocity.y));
+        Assert.Equal(20f, level.Health.healthAmount);
+    }
+
+    [Fact]
+    public void ShootersFireAtTheAimBoxWithinRangeWithTheirGapAndFaceTheSlime()
+    {
+        Place(level.Slime, 36, 0.5f);
+        Run("wait 130");
+        Assert.Empty(made);
+        Assert.Equal(-1f, level.Enemy.transform.localScale.x);
+        // The wait ends after Update, so the next shot comes a frame after 0.3 s (18 frames) or 0.1 s (6).
+        foreach (var (shooter, x, gap) in new[] { (level.Enemy, 40f, 19), (level.Big, 64f, 7) })
+        {
+            made.Clear();
+            Place(level.Slime, x, 0.5f);
+            Run("wait 110");
+            Assert.True(made.Count >= 2);
+            Assert.Equal(gap, made[1].frame - made[0].frame);
+            Assert.Equal(-1f, shooter.transform.localScale.x);
+            var v = made[0].made.GetComponent<Rigidbody2D>().velocity;
+            Assert.Equal(8f, v.magnitude, 3);
+            Assert.True(v.x < 0);
+        }
+    }
+
+    [Fact]
+    public void PatrolSpriteFlipsWithItsAtLeftAndAtRightClips()
+    {
+        Place(level.Slime, 12, 0.5f);
+        Run("wait 250");
+        Assert.Equal(-1f, level.PatrolSprite.transform.localScale.x);
+        Run("wait 190");
+        Assert.Equal(1f, level.PatrolSprite.transform.localScale.x);
     }
 }

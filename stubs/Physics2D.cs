@@ -55,15 +55,17 @@ namespace UnityEngine
                 r.transform.position += (Vector3)(r.velocity * dt);
             }
             var boxes = live.OfType<Collider2D>().ToList();
-            foreach (var a in boxes.Where(a => !a.isTrigger && Dynamic(a.body)))
-                foreach (var b in boxes.Where(b => !b.isTrigger && !Dynamic(b.body)))
+            var body = boxes.ToDictionary(c => c, c => c.body);
+            var solid = boxes.Where(b => !b.isTrigger && !Dynamic(body[b])).ToList();
+            foreach (var a in boxes.Where(a => !a.isTrigger && Dynamic(body[a])))
+                foreach (var b in solid)
                 {
+                    Vector2 depth = Depth(a, b);
+                    if (depth.x <= 0 || depth.y <= 0) continue;
+                    var r = body[a];
                     Vector2 d = a.center - b.center;
-                    float ox = (a.size.x + b.size.x) / 2 - Mathf.Abs(d.x), oy = (a.size.y + b.size.y) / 2 - Mathf.Abs(d.y);
-                    if (ox <= 0 || oy <= 0) continue;
-                    var r = a.body;
-                    if (ox < oy) { r.transform.position += new Vector3(d.x < 0 ? -ox : ox, 0, 0); r.velocity.x = 0; }
-                    else { r.transform.position += new Vector3(0, d.y < 0 ? -oy : oy, 0); r.velocity.y = 0; }
+                    if (depth.x < depth.y) { r.transform.position += new Vector3(d.x < 0 ? -depth.x : depth.x, 0, 0); r.velocity.x = 0; }
+                    else { r.transform.position += new Vector3(0, d.y < 0 ? -depth.y : depth.y, 0); r.velocity.y = 0; }
                 }
             var now = new HashSet<(Collider2D, Collider2D)>();
             var entered = new List<(Collider2D, Collider2D)>();
@@ -71,11 +73,9 @@ namespace UnityEngine
                 for (int j = i + 1; j < boxes.Count; j++)
                 {
                     var (a, b) = boxes[i].id < boxes[j].id ? (boxes[i], boxes[j]) : (boxes[j], boxes[i]);
-                    Vector2 d = a.center - b.center;
-                    if ((a.isTrigger || b.isTrigger) && a.body != b.body
-                        && Mathf.Abs(d.x) < (a.size.x + b.size.x) / 2 && Mathf.Abs(d.y) < (a.size.y + b.size.y) / 2
-                        && now.Add((a, b)) && !contacts.Contains((a, b)))
-                        entered.Add((a, b));
+                    if (!a.isTrigger && !b.isTrigger || body[a] == body[b]) continue;
+                    Vector2 depth = Depth(a, b);
+                    if (depth.x > 0 && depth.y > 0 && now.Add((a, b)) && !contacts.Contains((a, b))) entered.Add((a, b));
                 }
             contacts = now;
             foreach (var (a, b) in entered)
@@ -84,6 +84,13 @@ namespace UnityEngine
                 Tell(a, b);
                 Tell(b, a);
             }
+        }
+
+        /// <summary>How far two boxes overlap along x and y; both are positive only when they overlap.</summary>
+        static Vector2 Depth(Collider2D a, Collider2D b)
+        {
+            Vector2 d = a.center - b.center;
+            return new Vector2((a.size.x + b.size.x) / 2 - Mathf.Abs(d.x), (a.size.y + b.size.y) / 2 - Mathf.Abs(d.y));
         }
 
         static void Tell(Collider2D collider, Collider2D other)

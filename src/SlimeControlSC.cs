@@ -142,7 +142,7 @@ public class SlimeControlSC : MonoBehaviour
 
         }
 
-        if (Input.GetKeyDown(KeyCode.Space) || Input.GetKeyDown(KeyCode.W))
+        if (Input.GetKeyUp(KeyCode.Space) || Input.GetKeyUp(KeyCode.W))
         {
             if (rb.velocityY > 0 && makeEveryfncDisabled == false)
             {

@@ -15,11 +15,11 @@ public class ToRotateSC : MonoBehaviour
 
     public void adjustCharacterScaleIfLeft()
     {
-        transform.localScale = new Vector2(-1f, 1f);
+        ToRotateTransform.localScale = new Vector3(-1f, 1f, 1f);
     }
     public void adjustCharacterScaleIfRight()
     {
-        transform.localScale = new Vector2(1f, 1f);
+        ToRotateTransform.localScale = new Vector3(1f, 1f, 1f);
     }
 
 

@@ -188,6 +188,7 @@ namespace UnityEngine
     {
         public static bool GetKey(KeyCode key) => Host.keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => GetKey(key) && !Host.lastKeys.Contains(key);
+        public static bool GetKeyUp(KeyCode key) => !GetKey(key) && Host.lastKeys.Contains(key);
         public static bool GetButton(string buttonName) => buttonName == "Jump" && GetKey(KeyCode.Space);
     }
 

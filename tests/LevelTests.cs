@@ -140,6 +140,8 @@ public class LevelTests
         Assert.Equal(0.5f, Pos.y, 2);
         Run("Space");
         Assert.True(level.Body.velocity.y > 0);
+        Run("wait 60; Space 20");
+        Assert.True(Pos.y > 5);
     }
 
     [Fact]

@@ -81,8 +81,8 @@ namespace UnityEngine
             foreach (var (a, b) in entered)
             {
                 if (!a.enabled || !a.gameObject.activeInHierarchy || !b.enabled || !b.gameObject.activeInHierarchy) { contacts.Remove((a, b)); continue; }
-                Tell(a, b);
-                Tell(b, a);
+                Tell(a, b, body[a]);
+                Tell(b, a, body[b]);
             }
         }
 
@@ -93,10 +93,9 @@ namespace UnityEngine
             return new Vector2((a.size.x + b.size.x) / 2 - Mathf.Abs(d.x), (a.size.y + b.size.y) / 2 - Mathf.Abs(d.y));
         }
 
-        static void Tell(Collider2D collider, Collider2D other)
+        static void Tell(Collider2D collider, Collider2D other, Rigidbody2D r)
         {
             Host.Send(collider.gameObject, "OnTriggerEnter2D", other);
-            var r = collider.body;
             if (r != null && r.gameObject != collider.gameObject) Host.Send(r.gameObject, "OnTriggerEnter2D", other);
         }
     }

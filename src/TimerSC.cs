@@ -15,8 +15,7 @@ public class TimerSC : MonoBehaviour
     void Start()
     {
         instance = this;
-        GameObject thisGameObject = gameObject;
-        Debug.Log("Bu script, " + thisGameObject.name + " GameObject'inde çalışıyor.");
+        Debug.Log("Bu script, " + gameObject.name + " GameObject'inde çalışıyor.");
 
     }
 

@@ -1,4 +1,4 @@
-// One test a job (../shared/jobs.md), through the level as the example builds it and runs it on keys.
+// Tests through the level as the example builds it and runs it on keys.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,7 +29,7 @@ public class LevelTests
 
     Vector3 Pos => level.Slime.transform.position;
 
-    // Issue 2: the host, the UI and the health.
+    // The host, the UI and the health.
 
     [Fact]
     public void HealthKeysChangeHealthAndBarAndDeathStopsTime()
@@ -115,7 +115,7 @@ public class LevelTests
         Assert.Equal("FPS: 60", Host.labels.Single());
     }
 
-    // Issue 3: bodies, solid boxes and trigger messages.
+    // Bodies, solid boxes and trigger messages.
 
     [Fact]
     public void RunSetsTheVelocityAndTheFacing()
@@ -260,7 +260,7 @@ public class LevelTests
         Assert.Equal("00:02", level.WinTimer.text);
     }
 
-    // Issue 4: animator clips and their events.
+    // Animator clips and their events.
 
     [Fact]
     public void AttackKillsCountsPopsDropsAndLeavesABodyThatFreezesOnTheFloor()
